@@ -210,13 +210,13 @@ public static class Program
             return;
         }
         float Arg(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
-        Camera cam = EngineHost.objects.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
         switch (w[0])
         {
             case "wait" when w.Length > 1:
                 Frames(Arg(1));
                 break;
             case "click":
+                Camera cam = EngineHost.objects.Select(o => o.GetComponent<Camera>()).First(c => c != null);
                 Vector3 at = cam.WorldToScreenPoint(go.transform.position);
                 EngineHost.Mouse(at, true, go);
                 EngineHost.Frame();
