@@ -123,7 +123,7 @@ public class AdmobManager : MonoBehaviour
 
     public void LoadInterstital()
     {
-        if (!isPremium || AdMobAndroid.isInterstitialReady())
+        if (!isPremium && !AdMobAndroid.isInterstitialReady())
         {
             AdMobAndroid.requestInterstitial(fullScreenBunnerAndroid);
         }

@@ -181,7 +181,6 @@ public class AlphabetController : MonoBehaviour
         if (curIndex >= 0) 
         {
             bigLetter.color = Model.instance.laters[curIndex].laterColor;
-            bg.color = Model.instance.laters[curIndex].bgColor;
         }
 
         if (Input.mousePosition.x < bigLterRightSidePos.x && Input.GetMouseButtonDown(0))

@@ -36,9 +36,9 @@ public class UIController : MonoBehaviour {
             if (popup.popupType == type)
             {
                 popup.Hide();
+                if (popup == curPopup) curPopup = null;
             }
         }
-        curPopup = null;
     }
     protected void ShowPopup(PopupBase.PopupType type)
     {
