@@ -14,7 +14,7 @@ public class ButtonScript : MonoBehaviour {
     public bool OneKlickBtn = true;
     public bool isLocked=false;
     public float downpospoint = 0.1f;
-    Vector3 prevY;
+    Vector3 prevScale;
 
 
     // Use this for initialization
@@ -30,8 +30,7 @@ public class ButtonScript : MonoBehaviour {
         if (isLocked)
             return;
 
-        // prevY holds the whole scale saved in OnMouseDown, not only Y.
-        transform.localScale = prevY;        
+        transform.localScale = prevScale;        
     }
 
     void OnMouseUpAsButton()
@@ -41,7 +40,7 @@ public class ButtonScript : MonoBehaviour {
         if (isLocked)
             return;
         
-        transform.localScale = prevY;
+        transform.localScale = prevScale;
         ClicAction.Invoke();
 
         // One-click buttons stay locked after the first click until BtnUnLocked is called.
@@ -59,7 +58,7 @@ public class ButtonScript : MonoBehaviour {
         if (isLocked)
             return;
 
-        prevY = transform.localScale;
+        prevScale = transform.localScale;
         transform.localScale -= Vector3.one * downpospoint;      
     }
 
