@@ -158,9 +158,7 @@ public class AdmobManager : MonoBehaviour
         // Both times come from Time.fixedTime, so the gap is measured in game time.
         bool timeIsRight = Time.fixedTime - lastShowTime > showNotOftenSec;
 
-        bool isReady = false;
-
-        isReady = AdMobAndroid.isInterstitialReady();
+        bool isReady = AdMobAndroid.isInterstitialReady();
 
         if (timeIsRight || showImmediately)
         {

@@ -49,8 +49,6 @@ public class ConnectPoints : PopupBase
 
     void InitStars()
     {
-        int counter = 1;
-        GameObject prevStar = null;
         Vector3 previusePoint = Vector3.zero;
         // The collider is replaced so a fresh one builds its points from the current sprite shape.
         Destroy(mainSprite.gameObject.GetComponent<PolygonCollider2D>());
@@ -70,7 +68,6 @@ public class ConnectPoints : PopupBase
                 newStar.transform.position = v;
                 previusePoint = newStar.transform.position;
                 newStar.SetActive(false);
-                counter++;
             }
         }      
     }

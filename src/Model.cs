@@ -68,8 +68,7 @@ public class Model : MonoBehaviour
     {
         if (sortListInEditorMode)
         {
-            List<LatersProps> sortedlocalizableList = laters.OrderBy(o => o.laterStr).ToList();
-            laters = sortedlocalizableList;
+            laters = laters.OrderBy(o => o.laterStr).ToList();
             sortListInEditorMode = false;
         }
     }
