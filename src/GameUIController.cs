@@ -70,7 +70,7 @@ public class GameUIController : UIController
 
     void Align()
     {
-        float width = (float)Screen.width / (float)Screen.height * cam.orthographicSize;
+        float width = (float)Screen.width / Screen.height * cam.orthographicSize;
         print(width);
 
         // With rightPart at x 2 and rightPartWPoint at x 6, bigImage goes to x 2: half of
